@@ -1,0 +1,77 @@
+using UnityEngine;
+
+public class DragToLook : MonoBehaviour
+{
+    private float tilt;
+    private float turn;
+    private Vector3 touchPosition;
+    private Quaternion prevRotation;
+    Vector3 prevTouchPosition = Vector3.zero;
+    public float sensitivity = 0.1f;
+    private float speedx;
+    private float speedy;
+    private bool startdrag;
+
+    void Awake()
+    {
+        speedx = 0f;
+        speedy = 0f;
+        startdrag = false;
+    }
+
+    void Update()
+    {
+
+        // Momentum is applied before this frame's touch is read, so a drag shows up one frame
+        // later and keeps coasting after release.
+        if (startdrag) {
+
+            //add in the momentum
+            tilt += speedx * sensitivity;
+            // The vertical drag drives tilt and the horizontal drag drives turn, with the turn
+            // sign reversed.
+            turn += -speedy * sensitivity;
+
+            //degrade the momentum
+            speedx *= 0.9f;
+            // Per-frame decay, so it depends on frame rate: after 10 frames about 35% of the speed
+            // remains (0.9^10 ≈ 0.35).
+            speedy *= 0.9f;
+
+            smoothRotate(prevRotation, Quaternion.Euler(tilt, turn, 0));
+        }
+
+        if (Input.touches.Length > 0) {
+
+            //start drag
+            if (Input.touches[0].phase == TouchPhase.Began) {
+                startdrag = true;
+                touchPosition = Input.touches[0].position;
+                // Reset so the first move measures from the new touch, not from where the last one
+                // ended.
+                prevTouchPosition = touchPosition;
+                prevRotation = transform.localRotation;
+            }
+
+            //ongoing
+            if (Input.touches[0].phase == TouchPhase.Moved) {
+
+                //calc momentum
+                touchPosition = Input.touches[0].position;
+                speedx += touchPosition.y - prevTouchPosition.y;
+                speedy += touchPosition.x - prevTouchPosition.x;
+
+                //prepare for next frame
+                touchPosition = Input.touches[0].position;
+                prevTouchPosition = touchPosition;
+                prevRotation = transform.localRotation;
+            }
+        }
+    }
+
+    void smoothRotate(Quaternion prevRotation, Quaternion nextRotation)
+    {
+        // Moves 20% of the way from prevRotation each frame.
+        transform.localRotation = Quaternion.Slerp(prevRotation, nextRotation, 0.2f);
+    }
+}
