@@ -69,7 +69,7 @@ public static class Program
                     gv.introloop = w[1] == "on";
                     break;
                 case "go 1":
-                    RaceManager.instance.raceStarted = gv.isdriving = true;
+                    GameObject.Find("RaceManager").GetComponent<RaceManager>().raceStarted = gv.isdriving = true;
                     break;
                 case "nitro 1":
                     gv.nitropressed = true;

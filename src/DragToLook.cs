@@ -38,7 +38,7 @@ public class DragToLook : MonoBehaviour
             // remains (0.9^10 ≈ 0.35).
             speedy *= 0.9f;
 
-            smoothRotate(prevRotation, Quaternion.Euler(tilt, turn, 0));
+            smoothRotate(transform.localRotation, Quaternion.Euler(tilt, turn, 0));
         }
 
         if (Input.touches.Length > 0) {

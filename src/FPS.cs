@@ -19,10 +19,10 @@ public class FPS : MonoBehaviour
 
     void Update()
     {
-        timeleft -= Time.deltaTime;
+        timeleft -= Time.unscaledDeltaTime;
         // Sums per-frame rates scaled by timeScale, so a paused game reads 0. Example: 15 frames
         // of 1/60 s give 900, and 900 / 15 = 60.
-        accum += Time.timeScale / Time.deltaTime;
+        accum += Time.timeScale / Time.unscaledDeltaTime;
         ++frames;
 
         if (timeleft <= 0.0)

@@ -129,7 +129,7 @@ public class PepPlayer : MonoBehaviour
             wheelGrounded = controller.FrontLeftWheelCollider.GetGroundHit(out FrontWheelHit);
             // The car is pushed only while the front-left wheel touches ground.
             if (wheelGrounded)
-                GetComponent<Rigidbody>().AddForce(transform.forward * nitroBoostAmount);
+                GetComponent<Rigidbody>().AddForce(transform.forward * (nitroBoostAmount * Time.deltaTime / Time.fixedDeltaTime));
 
             controller.maxspeed = nitroTopSpeed;
 

@@ -161,7 +161,7 @@ namespace UnityEngine
         public float mass = 1;
         public Vector3 velocity;
 
-        public void AddForce(Vector3 force) => velocity = velocity + force * (Time.deltaTime / mass);
+        public void AddForce(Vector3 force) => velocity = velocity + force * (Time.fixedDeltaTime / mass);
     }
 
     public class Collider : Component
@@ -205,10 +205,9 @@ namespace UnityEngine
         public static int Range(int min, int max) => random.Next(min, max);
     }
 
-    // deltaTime is the frame's length: timeScale is only read by the scripts.
     public static class Time
     {
-        public static float deltaTime, time, realtimeSinceStartup, timeScale = 1;
+        public static float deltaTime, unscaledDeltaTime, fixedDeltaTime = 0.02f, time, realtimeSinceStartup, timeScale = 1;
     }
 
     public static class Debug
@@ -250,8 +249,9 @@ namespace UnityEngine
         // Runs one frame: every script wakes before any starts, then all update in the order they were added.
         public static void RunFrame(float seconds)
         {
-            Time.deltaTime = seconds;
-            Time.time += seconds;
+            Time.unscaledDeltaTime = seconds;
+            Time.deltaTime = seconds * Time.timeScale;
+            Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += seconds;
             foreach (var script in scripts.Where(s => !s.awoken).ToList())
             {

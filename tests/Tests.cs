@@ -55,6 +55,8 @@ public class Tests
         Assert.Equal(0, cam.forward.y, 3);
         Run("frames 5");
         Assert.True(cam.forward.x < turned);
+        Run("frames 60");
+        Assert.True(cam.forward.x < -0.7f);
     }
 
     [Fact]
@@ -117,12 +119,17 @@ public class Tests
         Assert.Equal(200, controller.maxspeed);
         Assert.True(player.nitros[0].enabled && player.nitrotrails[1].enabled && player.nitroAudioSource.isPlaying);
         Assert.True(body.velocity.z > 0);
-        Run("move 0 5 0", "frames 1");
         float speed = body.velocity.z;
-        Run("frames 170");
+        Run("frames 30");
+        float gain = body.velocity.z - speed;
+        Run("frames 60 120");
+        Assert.Equal(2 * gain, body.velocity.z - speed, 0.01);
+        Run("move 0 5 0", "frames 1");
+        speed = body.velocity.z;
+        Run("frames 100");
         Assert.Equal(speed, body.velocity.z);
         Assert.Equal(200, controller.maxspeed);
-        Run("frames 20");
+        Run("frames 30");
         Assert.Equal(140, controller.maxspeed);
         Assert.False(player.nitros[0].enabled || player.nitrotrails[1].enabled);
     }
