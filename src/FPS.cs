@@ -28,8 +28,7 @@ public class FPS : MonoBehaviour
         if (timeleft <= 0.0)
         {
             float fps = accum / frames;
-            string format = System.String.Format("{0:F0}", fps);
-            fpsText.text = format;
+            fpsText.text = System.String.Format("{0:F0}", fps);
 
             timeleft = updateInterval;
             accum = 0.0f;
