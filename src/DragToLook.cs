@@ -8,14 +8,14 @@ public class DragToLook : MonoBehaviour
     private Quaternion prevRotation;
     Vector3 prevTouchPosition = Vector3.zero;
     public float sensitivity = 0.1f;
-    private float speedx;
-    private float speedy;
+    private float tiltSpeed;
+    private float turnSpeed;
     private bool startdrag;
 
     void Awake()
     {
-        speedx = 0f;
-        speedy = 0f;
+        tiltSpeed = 0f;
+        turnSpeed = 0f;
         startdrag = false;
     }
 
@@ -27,16 +27,16 @@ public class DragToLook : MonoBehaviour
         if (startdrag) {
 
             //add in the momentum
-            tilt += speedx * sensitivity;
+            tilt += tiltSpeed * sensitivity;
             // The vertical drag drives tilt and the horizontal drag drives turn, with the turn
             // sign reversed.
-            turn += -speedy * sensitivity;
+            turn += -turnSpeed * sensitivity;
 
             //degrade the momentum
-            speedx *= 0.9f;
+            tiltSpeed *= 0.9f;
             // Per-frame decay, so it depends on frame rate: after 10 frames about 35% of the speed
             // remains (0.9^10 ≈ 0.35).
-            speedy *= 0.9f;
+            turnSpeed *= 0.9f;
 
             smoothRotate(transform.localRotation, Quaternion.Euler(tilt, turn, 0));
         }
@@ -58,8 +58,8 @@ public class DragToLook : MonoBehaviour
 
                 //calc momentum
                 touchPosition = Input.touches[0].position;
-                speedx += touchPosition.y - prevTouchPosition.y;
-                speedy += touchPosition.x - prevTouchPosition.x;
+                tiltSpeed += touchPosition.y - prevTouchPosition.y;
+                turnSpeed += touchPosition.x - prevTouchPosition.x;
 
                 //prepare for next frame
                 touchPosition = Input.touches[0].position;
