@@ -20,8 +20,8 @@ public class PepPlayer : MonoBehaviour
     private int n = 0;
     public Renderer[] nitros;
     private float nitroscale;
-    private float ran;
-    private float randomize;
+    private float jitter;
+    private float flameScale;
 
     private bool shownitro;
 
@@ -73,7 +73,7 @@ public class PepPlayer : MonoBehaviour
 
         if (shownitro && gv.nitroactiv)
         {
-            ran = Random.Range(0, 45);
+            jitter = Random.Range(0, 45);
             if (nitroscale < 1)
             {
                 // Floor at 0.1 because growing from zero by multiplying would stay zero. From 0.1
@@ -109,12 +109,12 @@ public class PepPlayer : MonoBehaviour
             }
         }
 
-        // ran is an integer from 0 to 44, adding up to 0.44 of jitter to the flame scale.
-        randomize = nitroscale + ran * 0.01f;
+        // jitter is an integer from 0 to 44, adding up to 0.44 to the flame scale.
+        flameScale = nitroscale + jitter * 0.01f;
         n = 0;
         while (n < nitros.Length)
         {
-            nitros[n].transform.localScale = new Vector3(randomize * 8, randomize * 8, randomize * 4);
+            nitros[n].transform.localScale = new Vector3(flameScale * 8, flameScale * 8, flameScale * 4);
             n++;
         }
     }
