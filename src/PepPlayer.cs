@@ -37,7 +37,7 @@ public class PepPlayer : MonoBehaviour
         }
     }
 
-    float lastrebirth;
+    float nextRebirth;
     public void Respawn()
     {
         if(RaceManager.instance.raceStarted)
@@ -178,8 +178,8 @@ public class PepPlayer : MonoBehaviour
             Debug.Log("REBIRTH PLAYER");
             // Allows at most one reset-zone respawn per second of real time, even if the trigger
             // fires repeatedly.
-            if (Time.realtimeSinceStartup > lastrebirth) {
-                lastrebirth = Time.realtimeSinceStartup + 1;
+            if (Time.realtimeSinceStartup > nextRebirth) {
+                nextRebirth = Time.realtimeSinceStartup + 1;
                 RaceManager.instance.RespawnRacer(transform, GetComponent<Statistics>().lastPassedNode, 0.1f);
             }
         }
